@@ -40,5 +40,8 @@ public class GlobalControl : MonoBehaviour {
 
 	void levelsHandler()
 	{
+		for (int i = 0; i < levels.Length; i++) {
+			levels[i].SetActive(i == UserPrefs.currentLevel - 1);
+		}
 	}
 }

@@ -185,10 +185,12 @@ public class WheelControllerGenericNew : MonoBehaviour
 
 	public void removePhysics()
 	{
+		GetComponent<Rigidbody>().isKinematic = true;
 	}
 
 	public void addPhysics()
 	{
+		GetComponent<Rigidbody>().isKinematic = false;
 	}
 
 	public void Revive()

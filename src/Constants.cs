@@ -1,0 +1,5 @@
+public class Constants
+{
+	public enum GAME_MODE { LEVELS, FREE }
+	public static GAME_MODE GameMode;
+}
