@@ -74,7 +74,7 @@ public static class Play
 	{
 		var manager = GameManager.Instance;
 		var game = manager.gameplayScript;
-		var levels = Objects.Values.Where(o => o.transform.parent == Objects["GlobalControl"].transform).ToList();
+		var levels = Objects["GlobalControl"].GetComponent<GlobalControl>().levels;
 		var shown = levels.Where(o => o.activeSelf).Select(o => o.name).ToList();
 		return string.Format(CultureInfo.InvariantCulture,
 			"t={0:0.00} state={1} sound={2} score={3} unlocked={4} stars={5} camera={6} rootMotion={7} physics={8} level={9} inactive: {10}",

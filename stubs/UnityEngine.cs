@@ -46,22 +46,19 @@ namespace UnityEngine
 			return this == root || (transform.parent != null && transform.parent.gameObject.IsUnder(root));
 		}
 
-		internal List<MonoBehaviour> Behaviours(bool awoken)
+		List<MonoBehaviour> ActiveBehaviours()
 		{
-			return EngineLoop.objects.Where(o => o.IsUnder(this) && o.activeInHierarchy).SelectMany(o => o.components)
-				.OfType<MonoBehaviour>().Where(b => b.awoken == awoken).ToList();
+			return EngineLoop.objects.Where(o => o.IsUnder(this) && o.activeInHierarchy).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
 		}
 
 		public void SetActive(bool value)
 		{
-			var disabled = value ? new List<MonoBehaviour>() : Behaviours(true);
+			var wasActive = ActiveBehaviours();
 			activeSelf = value;
-			foreach (var b in value ? Behaviours(false) : new List<MonoBehaviour>()) {
-				b.awoken = true;
-				b.Call("Awake");
-			}
-			foreach (var b in disabled) {
-				b.Call("OnDisable");
+			if (value) {
+				ActiveBehaviours().ForEach(b => b.Wake());
+			} else {
+				wasActive.ForEach(b => b.Call("OnDisable"));
 			}
 		}
 
@@ -70,8 +67,7 @@ namespace UnityEngine
 			var c = new T { gameObject = this };
 			components.Add(c);
 			if (c is MonoBehaviour b && activeInHierarchy) {
-				b.awoken = true;
-				b.Call("Awake");
+				b.Wake();
 			}
 			return c;
 		}
@@ -83,12 +79,12 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value = null)
 		{
-			var receivers = components.OfType<MonoBehaviour>().Where(b => b.GetType().GetMethod(methodName, EngineLoop.Flags) != null).ToList();
+			var receivers = components.OfType<MonoBehaviour>().Select(b => (b, m: b.GetType().GetMethod(methodName, EngineLoop.Flags)))
+				.Where(r => r.m != null).ToList();
 			if (receivers.Count == 0) {
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
-			foreach (var b in receivers) {
-				var m = b.GetType().GetMethod(methodName, EngineLoop.Flags);
+			foreach (var (b, m) in receivers) {
 				var p = m.GetParameters();
 				var arg = value is IConvertible && p.Length > 0 ? Convert.ChangeType(value, p[0].ParameterType, CultureInfo.InvariantCulture) : value;
 				if (m.Invoke(b, p.Length == 0 ? null : new[] { arg }) is IEnumerator routine) {
@@ -127,6 +123,14 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started;
+
+		internal void Wake()
+		{
+			if (!awoken) {
+				awoken = true;
+				Call("Awake");
+			}
+		}
 
 		internal void Call(string method)
 		{
@@ -254,8 +258,9 @@ namespace UnityEngine
 				b.Call("Start");
 			}
 			live.ForEach(b => b.Call("Update"));
-			var due = timers.Where(t => t.due <= now + 1e-4).OrderBy(t => t.due).ToList();
-			timers.RemoveAll(t => t.due <= now + 1e-4);
+			Predicate<(double due, Action run)> ready = t => t.due <= now + 1e-4;
+			var due = timers.FindAll(ready).OrderBy(t => t.due).ToList();
+			timers.RemoveAll(ready);
 			due.ForEach(t => t.run());
 			live.ForEach(b => b.Call("LateUpdate"));
 		}
