@@ -100,11 +100,11 @@ public class Gameplayscript : MonoBehaviour
 		if (UserPrefs.currentLevel == UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode - 1]) {
 			if (UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode - 1] + 1 <= 24) {
 				UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode - 1] ++;
-			}else if (UserPrefs.currentEpisode < 1) {
+			}else if (UserPrefs.currentEpisode < UserPrefs.episodeUnlockArray.Length) {
 				UserPrefs.currentEpisode++;
 				UserPrefs.episodeUnlockArray[UserPrefs.currentEpisode - 1] = true;
 				UserPrefs.isNewEpisodeUnlocked = true;
-				UserPrefs.unlockedEpisodeNumber = UserPrefs.currentEpisode + 1;
+				UserPrefs.unlockedEpisodeNumber = UserPrefs.currentEpisode;
 			}
 		}
 		// Every completion records 3 stars, overwriting the earlier value. It is saved after the

@@ -181,6 +181,7 @@ public class WheelControllerGenericNew : MonoBehaviour
 	{
 		SubMenusManager.Instance.DisableHud();
 		removePhysics();
+		GameManager.Instance.ChangeState(GameManager.SoundState.LEVELSUCCESSSOUND, GameManager.GameState.LEVELCOMPLETE);
 	}
 
 	public void removePhysics()

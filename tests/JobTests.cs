@@ -12,6 +12,8 @@ public class JobTests
 	{
 		UserPrefs.unlockLevelsArrays = new[] { 1, 1 };
 		UserPrefs.starsAgainstLevel = new int[24];
+		UserPrefs.episodeUnlockArray = new[] { true, false };
+		UserPrefs.currentEpisode = UserPrefs.unlockedEpisodeNumber = 1;
 		Play.Load(1, false);
 	}
 
@@ -40,15 +42,15 @@ public class JobTests
 	}
 
 	[Theory]
-	[InlineData(1, 5, 5)]
-	[InlineData(24, 24, 24)]
-	public void UnlockMovesOnlyFromTheHighestLevelAndStopsAt24(int level, int unlocked, int expected)
+	[InlineData(1, 5, 5, 1)]
+	[InlineData(24, 24, 24, 2)]
+	public void UnlockMovesOnlyFromTheHighestLevelAndAt24OpensTheNextEpisode(int level, int unlocked, int expected, int episode)
 	{
 		Play.Load(level, false);
 		UserPrefs.unlockLevelsArrays[0] = unlocked;
 		Send("Gameplay", "AddPoints", 100);
 		EngineLoop.Run(3.1f);
-		Assert.Equal(expected, UserPrefs.unlockLevelsArrays[0]);
+		Assert.Equal((expected, episode, episode, true), (UserPrefs.unlockLevelsArrays[0], UserPrefs.currentEpisode, UserPrefs.unlockedEpisodeNumber, UserPrefs.episodeUnlockArray[episode - 1]));
 	}
 
 	[Fact]
@@ -116,7 +118,7 @@ public class JobTests
 	}
 
 	[Theory]
-	[InlineData("Complete", GAMEPLAY)]
+	[InlineData("Complete", LEVELCOMPLETE)]
 	[InlineData("Fail", CRASHED)]
 	[InlineData("OutOfTime", LEVELOUTOFTIME)]
 	public void ParkingTriggerEndsTheLevelOneSecondLater(string kind, GameManager.GameState expected)
