@@ -28,7 +28,7 @@ public class Gameplayscript : MonoBehaviour
 		GameManager.Instance.gameplayScript = this;
 		isLevelCompleted = false;
 		currentScore = 0;
-		StartWearther ();
+		StartWeather ();
 		StartCoroutine(DisableRootMotion());
 
 	}
@@ -135,7 +135,7 @@ public class Gameplayscript : MonoBehaviour
 		}
 	}
 
-	void StartWearther()
+	void StartWeather()
 	{
 		// Rain starts on every third level (3, 6, 9, ...).
 		if (UserPrefs.currentLevel % 3 == 0) {
