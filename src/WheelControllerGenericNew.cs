@@ -245,13 +245,13 @@ public class WheelControllerGenericNew : MonoBehaviour
 	void EnableMeshRendererInChildren(bool enable)
 	{
 		MeshRenderer[] meshRendererComponents = transform.GetComponentsInChildren<MeshRenderer>();
-		foreach (MeshRenderer go in meshRendererComponents) {
-			go.enabled = enable;
+		foreach (MeshRenderer meshRenderer in meshRendererComponents) {
+			meshRenderer.enabled = enable;
 		}
 
 		SkinnedMeshRenderer[] skinnedMeshRendererComponents = transform.GetComponentsInChildren<SkinnedMeshRenderer>();
-		foreach (SkinnedMeshRenderer go in skinnedMeshRendererComponents) {
-			go.enabled = enable;
+		foreach (SkinnedMeshRenderer skinnedMeshRenderer in skinnedMeshRendererComponents) {
+			skinnedMeshRenderer.enabled = enable;
 		}
 	}
 	
@@ -264,6 +264,6 @@ public class WheelControllerGenericNew : MonoBehaviour
 	{
 		// Compares this instance's points, which start at zero, with the current level's
 		// RequirePoints.
-		return (CurrentPoints >= GameManager.Instance.gameplayScript.levelManager.levelData.RequirePoints ? true : false);
+		return CurrentPoints >= GameManager.Instance.gameplayScript.levelManager.levelData.RequirePoints;
 	}
 }
