@@ -6,9 +6,9 @@ using static GameManager.GameState;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class LevelTests
 {
-	public JobTests()
+	public LevelTests()
 	{
 		UserPrefs.unlockLevelsArrays = new[] { 1, 1 };
 		UserPrefs.starsAgainstLevel = new int[24];
